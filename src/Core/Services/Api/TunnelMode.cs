@@ -1,0 +1,9 @@
+namespace SoSTunnel.Core.Services.Api
+{
+    public enum TunnelMode
+    {
+        GenericTunnel,
+        PaxPosTunnel,
+        Both
+    }
+}
