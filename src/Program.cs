@@ -57,13 +57,14 @@ namespace SoSTunnel
                 Task runTaskAny = TaskEx.WhenAny(runReadLine, runTask);
                 runTaskAny.ActiveWaiting(500);
                 // Cancellation is sent only when Enter was pressed; if the tunnels ended first,
-                // the program just exits.
+                // the program exits.
                 if (runReadLine.IsCompleted)
                 {
                     log.Info("Sending CANCEL reqeust...");
                     cts.Cancel();
                     runTask.ActiveWaiting(500);
                 }
+                runTask.Wait();
                 log.Info("Exiting...");
             }
             catch (Exception e)

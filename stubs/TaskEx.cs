@@ -1,21 +1,10 @@
-// Stand-in for Microsoft.Bcl.Async's TaskEx, not served here.
+// Stand-in for Microsoft.Bcl.Async's TaskEx, not served here: its Run, WhenAll and WhenAny are Task's own.
 namespace System.Threading.Tasks
 {
-    public static class TaskEx
+    public abstract class TaskEx : Task
     {
-        public static Task<T> Run<T>(Func<T> function)
+        private TaskEx() : base(null)
         {
-            return Task.Run(function);
-        }
-
-        public static Task WhenAll(Task[] tasks)
-        {
-            return Task.WhenAll(tasks);
-        }
-
-        public static Task<Task> WhenAny(params Task[] tasks)
-        {
-            return Task.WhenAny(tasks);
         }
     }
 }

@@ -5,10 +5,10 @@ import threading
 import time
 
 
-def start(tmp_path, mode):
+def start(tmp_path, mode, port="10009"):
     app = shutil.copytree("bin/Debug/net10.0", tmp_path / "app")
     config = app / "SoSTunnel.dll.config"
-    config.write_text(config.read_text().replace('value="Both"', f'value="{mode}"'))
+    config.write_text(config.read_text().replace('value="Both"', f'value="{mode}"').replace("10009", port))
     proc = subprocess.Popen(["dotnet", "SoSTunnel.dll"], cwd=app, stdin=subprocess.PIPE, stdout=subprocess.PIPE, text=True)
     time.sleep(3)
     return proc
@@ -21,6 +21,10 @@ def upper_once(server):
 
 def test_unknown_mode_is_fatal(tmp_path):
     assert "Unknown value of 'TunnelMode' enum: 7" in start(tmp_path, 7).communicate(timeout=30)[0]
+
+
+def test_failed_tunnel_is_fatal(tmp_path):
+    assert "Fatal" in start(tmp_path, "PaxPosTunnel", "x").communicate(timeout=30)[0]
 
 
 def test_both_tunnels_relay_and_log_until_enter(tmp_path):
