@@ -54,8 +54,7 @@ namespace SoSTunnel
                 Task<string> runReadLine = TaskEx.Run(() => Console.ReadLine());
                 // Skips whichever controller was not started, since WhenAll needs non-null tasks.
                 Task runTask = TaskEx.WhenAll(new Task[] { runTask1, runTask2 }.Where(x => x != null).ToArray());
-                Task runTaskAny = TaskEx.WhenAny(runReadLine, runTask);
-                runTaskAny.ActiveWaiting(500);
+                TaskEx.WhenAny(runReadLine, runTask).ActiveWaiting(500);
                 // Cancellation is sent only when Enter was pressed; if the tunnels ended first,
                 // the program exits.
                 if (runReadLine.IsCompleted)
