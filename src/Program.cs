@@ -32,8 +32,8 @@ namespace SoSTunnel
 
                 CancellationTokenSource cts = new CancellationTokenSource();
 
-                SoSTunnelController controlService = new SoSTunnelController(configService, loggerService);
-                TcpProxyController proxyService = new TcpProxyController(configService, loggerService);
+                SoSTunnelController tunnelController = new SoSTunnelController(configService, loggerService);
+                TcpProxyController proxyController = new TcpProxyController(configService, loggerService);
 
                 Task runTask1 = null;
                 Task runTask2 = null;
@@ -41,9 +41,9 @@ namespace SoSTunnel
                 // Both mode starts both controllers; each mode value matches at most one of these
                 // conditions per controller.
                 if (configService.TunnelMode == TunnelMode.GenericTunnel || configService.TunnelMode == TunnelMode.Both)
-                    runTask1 = controlService.Run(cts.Token);
+                    runTask1 = tunnelController.Run(cts.Token);
                 if (configService.TunnelMode == TunnelMode.PaxPosTunnel || configService.TunnelMode == TunnelMode.Both)
-                    runTask2 = proxyService.Run(cts.Token);
+                    runTask2 = proxyController.Run(cts.Token);
 
                 // Neither task started means the mode matched none of the three values, which is
                 // treated as fatal.
